@@ -23,16 +23,17 @@ public class AZOrder : StateTracker
                 // The field is set before the loops. Each child compares its new key against this
                 // order's OrderID, finds a match, and keeps its AZOrder link.
                 _orderID = value;
-                // Other changes that depend on this property being changed.
+                // Other changes that depend on this property being changed. Shipments come
+                // before shipment lines, so a line still matches its shipment and keeps it.
                 foreach (AZOrderItem item in this.AZOrderItems)
                 {
                     item.OrderID = value;
                 }
-                foreach (AZShipmentItem item in this.AZShipmentItems)
+                foreach (AZShipment item in this.AZShipments)
                 {
                     item.OrderID = value;
                 }
-                foreach (AZShipment item in this.AZShipments)
+                foreach (AZShipmentItem item in this.AZShipmentItems)
                 {
                     item.OrderID = value;
                 }

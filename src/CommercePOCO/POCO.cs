@@ -28,7 +28,17 @@ namespace CommercePOCO
                     // from this order if the two still differed.
                     _orderID = value;
             
-                    // Delegate key property value to children
+                    // Delegate key property value to children. Addresses and shipments come
+                    // first, so the items and shipments linked to them still match and keep those
+                    // links.
+                    foreach (var commerceShippingAddress in CommerceShippingAddresses)
+                    {
+                        commerceShippingAddress.OrderID = value;
+                    }
+                    foreach (var commerceShipment in CommerceShipments)
+                    {
+                        commerceShipment.OrderID = value;
+                    }
                     foreach (var commerceOrderItem in CommerceOrderItems)
                     {
                         commerceOrderItem.OrderID = value;
@@ -36,14 +46,6 @@ namespace CommercePOCO
                     foreach (var commerceShipmentItem in CommerceShipmentItems)
                     {
                         commerceShipmentItem.OrderID = value;
-                    }
-                    foreach (var commerceShipment in CommerceShipments)
-                    {
-                        commerceShipment.OrderID = value;
-                    }
-                    foreach (var commerceShippingAddress in CommerceShippingAddresses)
-                    {
-                        commerceShippingAddress.OrderID = value;
                     }
                 }
             }
