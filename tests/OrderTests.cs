@@ -76,12 +76,13 @@ namespace POCOTests
         }
 
         [Fact]
-        public void MarketplaceOrderGivenItsIdLaterKeepsEachShipmentLineOnItsShipment()
+        public void MarketplaceOrderGivenItsIdLaterKeepsTheLinksAmongItsRecords()
         {
             var order = new AZOrder();
             var line = new AZOrderItem();
             var shipment = new AZShipment { ShipmentID = 4 };
             var shipmentLine = new AZShipmentItem();
+            var address = new AZShippingAddress { AZOrder = order };
             order.AZOrderItems.Add(line);
             order.AZShipments.Add(shipment);
             order.AZShipmentItems.Add(shipmentLine);
@@ -100,6 +101,8 @@ namespace POCOTests
             Assert.Same(order, shipmentLine.AZOrder);
             Assert.Same(catalogueItem, shipmentLine.AZItem);
             Assert.Same(order, line.AZOrder);
+            Assert.Equal("114-1", address.OrderID);
+            Assert.Same(address, order.AZShippingAddress);
         }
 
         [Fact]

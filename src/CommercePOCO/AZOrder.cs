@@ -23,8 +23,13 @@ public class AZOrder : StateTracker
                 // The field is set before the loops. Each child compares its new key against this
                 // order's OrderID, finds a match, and keeps its AZOrder link.
                 _orderID = value;
-                // Other changes that depend on this property being changed. Shipments come
-                // before shipment lines, so a line still matches its shipment and keeps it.
+                // Other changes that depend on this property being changed. The shipping address
+                // takes the key too. Shipments come before shipment lines, so a line still matches
+                // its shipment and keeps it.
+                if (this.AZShippingAddress != null)
+                {
+                    this.AZShippingAddress.OrderID = value;
+                }
                 foreach (AZOrderItem item in this.AZOrderItems)
                 {
                     item.OrderID = value;
