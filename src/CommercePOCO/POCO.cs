@@ -86,10 +86,9 @@ namespace CommercePOCO
                 // linked back to this order. Only later adds and removes are.
                 if (!ReferenceEquals(_commerceOrderItems, value))
                 {
-                    var previousValue = _commerceOrderItems;
-                    if (previousValue != null)
+                    if (_commerceOrderItems != null)
                     {
-                        previousValue.CollectionChanged -= FixupCommerceOrderItems;
+                        _commerceOrderItems.CollectionChanged -= FixupCommerceOrderItems;
                     }
                     _commerceOrderItems = value;
                     if (value != null)
@@ -118,10 +117,9 @@ namespace CommercePOCO
             {
                 if (!ReferenceEquals(_commerceShipmentItems, value))
                 {
-                    var previousValue = _commerceShipmentItems;
-                    if (previousValue != null)
+                    if (_commerceShipmentItems != null)
                     {
-                        previousValue.CollectionChanged -= FixupCommerceShipmentItems;
+                        _commerceShipmentItems.CollectionChanged -= FixupCommerceShipmentItems;
                     }
                     _commerceShipmentItems = value;
                     if (value != null)
@@ -150,10 +148,9 @@ namespace CommercePOCO
             {
                 if (!ReferenceEquals(_commerceShipments, value))
                 {
-                    var previousValue = _commerceShipments;
-                    if (previousValue != null)
+                    if (_commerceShipments != null)
                     {
-                        previousValue.CollectionChanged -= FixupCommerceShipments;
+                        _commerceShipments.CollectionChanged -= FixupCommerceShipments;
                     }
                     _commerceShipments = value;
                     if (value != null)
@@ -182,10 +179,9 @@ namespace CommercePOCO
             {
                 if (!ReferenceEquals(_commerceShippingAddresses, value))
                 {
-                    var previousValue = _commerceShippingAddresses;
-                    if (previousValue != null)
+                    if (_commerceShippingAddresses != null)
                     {
-                        previousValue.CollectionChanged -= FixupCommerceShippingAddresses;
+                        _commerceShippingAddresses.CollectionChanged -= FixupCommerceShippingAddresses;
                     }
                     _commerceShippingAddresses = value;
                     if (value != null)
@@ -550,10 +546,9 @@ namespace CommercePOCO
             {
                 if (!ReferenceEquals(_commerceShipmentItems, value))
                 {
-                    var previousValue = _commerceShipmentItems;
-                    if (previousValue != null)
+                    if (_commerceShipmentItems != null)
                     {
-                        previousValue.CollectionChanged -= FixupCommerceShipmentItems;
+                        _commerceShipmentItems.CollectionChanged -= FixupCommerceShipmentItems;
                     }
                     _commerceShipmentItems = value;
                     if (value != null)
@@ -907,10 +902,9 @@ namespace CommercePOCO
             {
                 if (!ReferenceEquals(_commerceOrderItems, value))
                 {
-                    var previousValue = _commerceOrderItems;
-                    if (previousValue != null)
+                    if (_commerceOrderItems != null)
                     {
-                        previousValue.CollectionChanged -= FixupCommerceOrderItems;
+                        _commerceOrderItems.CollectionChanged -= FixupCommerceOrderItems;
                     }
                     _commerceOrderItems = value;
                     if (value != null)
@@ -953,10 +947,9 @@ namespace CommercePOCO
             {
                 if (!ReferenceEquals(_commerceShipments, value))
                 {
-                    var previousValue = _commerceShipments;
-                    if (previousValue != null)
+                    if (_commerceShipments != null)
                     {
-                        previousValue.CollectionChanged -= FixupCommerceShipments;
+                        _commerceShipments.CollectionChanged -= FixupCommerceShipments;
                     }
                     _commerceShipments = value;
                     if (value != null)

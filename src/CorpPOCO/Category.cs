@@ -54,9 +54,8 @@ namespace CorpPOCO
             {
                 if (_items == null)
                 {
-                    var newCollection = new FixupCollection<Item>();
-                    newCollection.CollectionChanged += FixupItems;
-                    _items = newCollection;
+                    _items = new FixupCollection<Item>();
+                    _items.CollectionChanged += FixupItems;
                 }
                 return _items;
             }
@@ -68,16 +67,14 @@ namespace CorpPOCO
                 // read build a fresh empty list.
                 if (!ReferenceEquals(_items, value))
                 {
-                    var previousValue = _items;
-                    if (previousValue != null)
+                    if (_items != null)
                     {
-                        previousValue.CollectionChanged -= FixupItems;
+                        _items.CollectionChanged -= FixupItems;
                     }
                     _items = value;
-                    var newValue = value;
-                    if (newValue != null)
+                    if (value != null)
                     {
-                        newValue.CollectionChanged += FixupItems;
+                        value.CollectionChanged += FixupItems;
                     }
                 }
             }

@@ -93,13 +93,12 @@ namespace CorpPOCO
         {
             get
             {
-                // The collection is built lazily and subscribed before it is stored, so the first
-                // Add through the getter already runs the fixup.
+                // The collection is built lazily and subscribed at once, so the first Add through
+                // the getter already runs the fixup.
                 if (_customerSpendings == null)
                 {
-                    var newCollection = new FixupCollection<CustomerSpending>();
-                    newCollection.CollectionChanged += FixupCustomerSpendings;
-                    _customerSpendings = newCollection;
+                    _customerSpendings = new FixupCollection<CustomerSpending>();
+                    _customerSpendings.CollectionChanged += FixupCustomerSpendings;
                 }
                 return _customerSpendings;
             }
@@ -110,16 +109,14 @@ namespace CorpPOCO
                 // and children in the old list keep pointing here.
                 if (!ReferenceEquals(_customerSpendings, value))
                 {
-                    var previousValue = _customerSpendings;
-                    if (previousValue != null)
+                    if (_customerSpendings != null)
                     {
-                        previousValue.CollectionChanged -= FixupCustomerSpendings;
+                        _customerSpendings.CollectionChanged -= FixupCustomerSpendings;
                     }
                     _customerSpendings = value;
-                    var newValue = value;
-                    if (newValue != null)
+                    if (value != null)
                     {
-                        newValue.CollectionChanged += FixupCustomerSpendings;
+                        value.CollectionChanged += FixupCustomerSpendings;
                     }
                 }
             }
@@ -137,9 +134,8 @@ namespace CorpPOCO
             {
                 if (_customerTransactions == null)
                 {
-                    var newCollection = new FixupCollection<CustomerTransaction>();
-                    newCollection.CollectionChanged += FixupCustomerTransactions;
-                    _customerTransactions = newCollection;
+                    _customerTransactions = new FixupCollection<CustomerTransaction>();
+                    _customerTransactions.CollectionChanged += FixupCustomerTransactions;
                 }
                 return _customerTransactions;
             }
@@ -147,16 +143,14 @@ namespace CorpPOCO
             {
                 if (!ReferenceEquals(_customerTransactions, value))
                 {
-                    var previousValue = _customerTransactions;
-                    if (previousValue != null)
+                    if (_customerTransactions != null)
                     {
-                        previousValue.CollectionChanged -= FixupCustomerTransactions;
+                        _customerTransactions.CollectionChanged -= FixupCustomerTransactions;
                     }
                     _customerTransactions = value;
-                    var newValue = value;
-                    if (newValue != null)
+                    if (value != null)
                     {
-                        newValue.CollectionChanged += FixupCustomerTransactions;
+                        value.CollectionChanged += FixupCustomerTransactions;
                     }
                 }
             }

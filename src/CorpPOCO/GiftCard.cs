@@ -61,9 +61,8 @@ namespace CorpPOCO
                 // through the getter are linked at once.
                 if (_giftCardTransactions == null)
                 {
-                    var newCollection = new FixupCollection<GiftCardTransaction>();
-                    newCollection.CollectionChanged += FixupGiftCardTransactions;
-                    _giftCardTransactions = newCollection;
+                    _giftCardTransactions = new FixupCollection<GiftCardTransaction>();
+                    _giftCardTransactions.CollectionChanged += FixupGiftCardTransactions;
                 }
                 return _giftCardTransactions;
             }
@@ -73,16 +72,14 @@ namespace CorpPOCO
                 // linked and those in the old list are not unlinked.
                 if (!ReferenceEquals(_giftCardTransactions, value))
                 {
-                    var previousValue = _giftCardTransactions;
-                    if (previousValue != null)
+                    if (_giftCardTransactions != null)
                     {
-                        previousValue.CollectionChanged -= FixupGiftCardTransactions;
+                        _giftCardTransactions.CollectionChanged -= FixupGiftCardTransactions;
                     }
                     _giftCardTransactions = value;
-                    var newValue = value;
-                    if (newValue != null)
+                    if (value != null)
                     {
-                        newValue.CollectionChanged += FixupGiftCardTransactions;
+                        value.CollectionChanged += FixupGiftCardTransactions;
                     }
                 }
             }

@@ -56,11 +56,10 @@ namespace CorpPOCO
             {
                 if (_storeTransferAssociations == null)
                 {
-                    // The handler is attached before the list is stored, so the very first Add is
-                    // already linked back to this run.
-                    var newCollection = new FixupCollection<StoreTransferAssociation>();
-                    newCollection.CollectionChanged += FixupStoreTransferAssociations;
-                    _storeTransferAssociations = newCollection;
+                    // The handler is attached as soon as the list is created, so the very first
+                    // Add is already linked back to this run.
+                    _storeTransferAssociations = new FixupCollection<StoreTransferAssociation>();
+                    _storeTransferAssociations.CollectionChanged += FixupStoreTransferAssociations;
                 }
                 return _storeTransferAssociations;
             }
@@ -71,16 +70,14 @@ namespace CorpPOCO
                 // still reference this run.
                 if (!ReferenceEquals(_storeTransferAssociations, value))
                 {
-                    var previousValue = _storeTransferAssociations;
-                    if (previousValue != null)
+                    if (_storeTransferAssociations != null)
                     {
-                        previousValue.CollectionChanged -= FixupStoreTransferAssociations;
+                        _storeTransferAssociations.CollectionChanged -= FixupStoreTransferAssociations;
                     }
                     _storeTransferAssociations = value;
-                    var newValue = value;
-                    if (newValue != null)
+                    if (value != null)
                     {
-                        newValue.CollectionChanged += FixupStoreTransferAssociations;
+                        value.CollectionChanged += FixupStoreTransferAssociations;
                     }
                 }
             }
