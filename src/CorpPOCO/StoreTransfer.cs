@@ -24,9 +24,9 @@ namespace CorpPOCO
                 if (_storeTransferID != value) 
                 { 
                      _storeTransferID = value; 
-                     foreach(var x in StoreTransferItems)
+                     foreach(var item in StoreTransferItems)
                      {
-                         x.StoreTransferID = value;
+                         item.StoreTransferID = value;
                      }
                 }
             }
